@@ -423,6 +423,7 @@ namespace BombsAway
             titleAirPlane = new GameObject(Content.Load<Texture2D>(@"Sprites\Titleplane"));
             titleAirPlane.velocity = new Vector2(.6f, 0.0f);
             titleAirPlane.position = new Vector2(-titleAirPlane.sprite.Width, 100);
+            titleAirPlane.alive = true;
 
 
             ////////////////////////////////////////////////
@@ -516,6 +517,83 @@ namespace BombsAway
             levelSummary.levelData.Add(new LevelData());
 
             base.Initialize();
+        }
+
+        /// <summary>
+        /// LoadContent will be called once per game and is the place to load
+        /// all of your content.
+        /// </summary>
+        protected override void LoadContent()
+        {
+            // Create a new SpriteBatch, which can be used to draw textures.
+            spriteBatch = new SpriteBatch(GraphicsDevice);
+            screenWidth = GraphicsDevice.Viewport.Width;
+            screenHeight = GraphicsDevice.Viewport.Height;
+
+            // Screens
+            titleTexture = Content.Load<Texture2D>(@"Backgrounds\title");
+            pausedTexture = Content.Load<Texture2D>(@"Backgrounds\paused");
+            player1Controls = Content.Load<Texture2D>(@"Backgrounds\player1Controls");
+            instructions = Content.Load<Texture2D>(@"Backgrounds\instructions");
+            settingsTexture = Content.Load<Texture2D>(@"Backgrounds\settings");
+            leaderBoardTexture = Content.Load<Texture2D>(@"Backgrounds\leaderboard");
+            MagicDetonatorTexture = Content.Load<Texture2D>(@"Sprites\Bombs\detonator");
+            BombScoreTexture = Content.Load<Texture2D>(@"Sprites\Bombs\scoreBomb");
+
+            // The city block, its street lamps and their lights
+            streetLampTexture = Content.Load<Texture2D>(@"Backgrounds\streetlamp");
+            background = new Background(Content.Load<Texture2D>(@"Backgrounds\city"),
+                streetLampTexture, Background.TimesofDay.Noon);
+            streetLights = new StreetLights(Content.Load<Texture2D>(@"Backgrounds\lamplight"));
+            weather.rainDropTexture = Content.Load<Texture2D>(@"Sprites\raindrop");
+
+            // Fonts
+            Titlefont = Content.Load<SpriteFont>(@"Fonts\Title");
+            howToPlayFont = Content.Load<SpriteFont>(@"Fonts\howToPlay");
+
+            // Music: the title track, then the level track for levels 1 to 10.
+            titlePageMusic = Content.Load<Song>(@"Music\TitlePage");
+            levelOneMusic = Content.Load<Song>(@"Music\Level");
+            Music = new Song[11];
+            Music[0] = titlePageMusic;
+            for (int i = 1; i < Music.Length; i++)
+            {
+                Music[i] = levelOneMusic;
+            }
+
+            // Sound effects
+            audioEngine = new AudioEngine(@"Content\Audio\BombsAway.xgs");
+            rainWaveBank = new WaveBank(audioEngine, @"Content\Audio\Rain.xwb");
+            rainSoundBank = new SoundBank(audioEngine, @"Content\Audio\Rain.xsb");
+            otherWaveBank = new WaveBank(audioEngine, @"Content\Audio\Other.xwb");
+            otherSoundBank = new SoundBank(audioEngine, @"Content\Audio\Other.xsb");
+            // The fuse has a bank of its own: a bomb plays it while the bank is not in use.
+            bombSoundBank = new SoundBank(audioEngine, @"Content\Audio\Bomb.xsb");
+            weather.weatherWaveBank = rainWaveBank;
+            weather.weatherSoundBank = rainSoundBank;
+            TitleMenu.soundBank = otherSoundBank;
+            pausedMenu.soundBank = otherSoundBank;
+            ControlsScreen.soundBank = otherSoundBank;
+            DifficultyMenu.soundBank = otherSoundBank;
+            SettingsMenu.soundBank = otherSoundBank;
+            levelSummary.soundBank = otherSoundBank;
+
+            // The text shown before each level.
+            levelTextMessage = new string[11];
+            for (int i = 1; i < levelTextMessage.Length; i++)
+            {
+                levelTextMessage[i] = "Level " + i.ToString();
+            }
+
+            // Nothing is falling or burning before the first level.
+            SmokeBombClouds = new List<SmokeBombCloud>();
+            explosions = new List<Explosion>();
+
+            BuildHowToPlayText();
+            BuildCreditsScroller();
+
+            // Intro screens, then the storage device and the title menu.
+            introScreen.ShowInto();
         }
 
 
@@ -1247,6 +1325,7 @@ namespace BombsAway
                     if (showTitlePage)
                     {
                         UpdateTitleScreenMenu(gameTime,playerOnePreviousGamePadState[(int)controllingPlayer], playerOneGamePadState);
+                        UpdateAirplane();
                         if (gamer != null && gamer.Presence.PresenceMode != GamerPresenceMode.FightingTheForces)
                         {
                             gamer.Presence.PresenceMode = GamerPresenceMode.FightingTheForces;
@@ -1376,7 +1455,6 @@ namespace BombsAway
                                     }
                                     else
                                     {
-                                        gameLevel = 0;
                                         levelSummary.gameOverText = "G A M E  O V E R";
                                         StartNextLevel(0, true, true);
                                         return;
@@ -1662,7 +1740,8 @@ namespace BombsAway
                 // Create a level summary...need to figure out how to wait 2-3 seconds
                 // before moving into the next level, still running the animations.
                 showSummary = true;
-                levelSummary.AddToGameSummary(Level - 1);
+                // Game over (Level 0) adds the level the player was on.
+                levelSummary.AddToGameSummary(Level == 0 ? gameLevel : Level - 1);
                 
                 
                // Score for the Remaining Lives
@@ -2080,6 +2159,7 @@ namespace BombsAway
                 screenHeight / 3 - titleTexture.Height / 3,
                 titleTexture.Width,
                 titleTexture.Height);
+            titleAirPlane.Draw(spriteBatch);
             spriteBatch.Draw(titleTexture, screenRectangle, Color.White);
 
             TitleMenu.Draw(spriteBatch);
@@ -2970,7 +3050,7 @@ namespace BombsAway
                         {
                             RemoveBombFromPlayerStats(bomb);
                             explosion = new Explosion();
-                            explosion.sprite = explosionTexture[rand.Next(0, explosionTexture.Count - 1)];
+                            explosion.sprite = explosionTexture[rand.Next(0, explosionTexture.Count)];
                             explosion.frameSize = new Point(64, 64);
                             explosion.sheetSize = new Point(4, 4);
                             explosion.millisecondsPerFrame = 35;

@@ -249,7 +249,7 @@ namespace BombsAway
             }
             // Clouds whose index is below cloudCount are shown with a speed from the new range,
             // and the rest are hidden.
-            for (int i = 0; i < clouds.Count - 1; i++)
+            for (int i = 0; i < clouds.Count; i++)
             {
                 if (i < cloudCount)
                 {

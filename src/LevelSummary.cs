@@ -13,7 +13,7 @@ namespace BombsAway
     /// End-of-level screen. A truck drives in from the right with a sign showing bomb counts,
     /// percentages and points for one level, and it stays up until A is newly pressed.
     /// </summary>
-    public class LevelSummary2 : Microsoft.Xna.Framework.DrawableGameComponent
+    public class LevelSummary : Microsoft.Xna.Framework.DrawableGameComponent
     {
         // private varibles
         private SpriteBatch spriteBatch;
@@ -34,11 +34,15 @@ namespace BombsAway
         public bool alive;
         public SoundBank soundBank;
         public List<LevelData> levelData = new List<LevelData>();
+        // When gameOver is set, gameOverText heads the summary in place of "Level N Summary".
+        public bool gameOver;
+        public string gameOverText = "G A M E  O V E R";
+        public string difficlutyString;
 
         public PlayerIndex controllingPlayer = PlayerIndex.One;
 
         //constructor
-        public LevelSummary2(Game game)
+        public LevelSummary(Game game)
             : base(game)
         {
         }
@@ -54,6 +58,28 @@ namespace BombsAway
             // press.
             playerOnePreviousGamePadState = default(GamePadState);
             alive = true;
+        }
+
+        /// <summary>
+        /// Adds the bombs of one level into levelData[0], the whole game's record, so that
+        /// ShowSummary(0) shows the game's counts and points.
+        /// </summary>
+        public void AddToGameSummary(int Level)
+        {
+            LevelData game = levelData[0];
+            LevelData played = levelData[Level];
+
+            game.blackBombsCount += played.blackBombsCount;
+            game.blackBombsCaught += played.blackBombsCaught;
+            game.blackBombsPoints = played.blackBombsPoints;
+
+            game.smokeBombsCount += played.smokeBombsCount;
+            game.smokeBombsCaught += played.smokeBombsCaught;
+            game.smokeBombsPoints = played.smokeBombsPoints;
+
+            game.dudsBombsCount += played.dudsBombsCount;
+            game.dudsBombsCaught += played.dudsBombsCaught;
+            game.dudsBombsPoints = played.dudsBombsPoints;
         }
 
         public override void Initialize()
@@ -243,9 +269,10 @@ namespace BombsAway
 
         public void DrawPhase1()
         {
-            // Draw "Level -X- Summary"
-            spriteBatch.DrawString(heading1Font, "Level " + level.ToString() + " Summary",
-                new Vector2(signPosition.X + ((signWidth * .5f) - (heading1Font.MeasureString("Level " + level.ToString() + " Summary").X * .5f)), signPosition.Y),
+            // Draw "Level -X- Summary", or the game over text
+            string heading = gameOver ? gameOverText : "Level " + level.ToString() + " Summary";
+            spriteBatch.DrawString(heading1Font, heading,
+                new Vector2(signPosition.X + ((signWidth * .5f) - (heading1Font.MeasureString(heading).X * .5f)), signPosition.Y),
                 Color.Black);
         }
 
