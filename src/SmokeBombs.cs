@@ -149,10 +149,15 @@ namespace BombsAway
                     
                 }
             }
-            // The cloud ends when no particle is waiting or alive; the bomb link is then dropped.
+            // The cloud ends when no particle is waiting or alive; its bomb is spent and the link
+            // is then dropped. A cloud stopped before its first particle would otherwise leave a
+            // live bomb on the ground that ignites again every frame, and the level never ends.
             inProgress = updateInProgress;
             if (!inProgress)
+            {
+                bomb.alive = false;
                 bomb = null;
+            }
 
         }
 

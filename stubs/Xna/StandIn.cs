@@ -61,7 +61,7 @@ namespace XnaStandIn
         /// <summary>What the screen shows: the draws of the last finished frame, in order.</summary>
         public static IList<ScreenItem> Screen(Game game)
         {
-            return game.GraphicsDevice.Shown;
+            return game.GraphicsDevice == null ? new List<ScreenItem>() : game.GraphicsDevice.Shown;
         }
 
         /// <summary>True once the game has ended (Exit, then its content unloaded).</summary>
