@@ -37,13 +37,13 @@ namespace BombsAway.Tests
                 Assert.Equal("0", player.Score);
                 Assert.Equal(3, player.Lives);
 
-                // Pausing shows the whole score at once: once before a black bomb is caught, once
-                // after.
-                Assert.True(player.Play(player.CatchNext, () => player.FallingBombs().Any(bomb => bomb.Position.Y > 400)));
+                // Pausing shows the whole score at once: once with Denis under a black bomb about to
+                // land and no other bomb near, once after he caught it.
+                Assert.True(player.Play(player.CatchNext, player.UnderALoneBlackBomb));
                 player.Press(Buttons.Start);
-                int before = int.Parse(player.Score);
+                int before = int.Parse(player.Score), caught = int.Parse(player.Caught);
                 player.Press(Buttons.Start);
-                Assert.True(player.Play(player.CatchNext, () => player.Caught == "1", 100));
+                Assert.True(player.Play(player.CatchNext, () => player.Caught == (caught + 1).ToString(), 60));
                 player.Press(Buttons.Start);
                 Assert.Equal(before + 50, int.Parse(player.Score));
                 player.Press(Buttons.Start);
@@ -51,7 +51,7 @@ namespace BombsAway.Tests
 
                 // Aside, Denis misses the next black bomb: every bomb explodes and a life goes.
                 Assert.True(player.Until(() => player.Lives == 2));
-                string caught = player.Caught;
+                string caughtSoFar = player.Caught;
                 Assert.True(player.Until(() => player.ShowsTexture(@"Sprites\Bombs\explosion1") ||
                                                player.ShowsTexture(@"Sprites\Bombs\explosion2") ||
                                                player.ShowsTexture(@"Sprites\Bombs\explosion3") ||
@@ -62,7 +62,7 @@ namespace BombsAway.Tests
                 Assert.True(player.Until(() => player.Shows("Level 1")));
                 Assert.True(player.Until(() => !player.Shows("Level 1")));
                 Assert.True(player.Until(() => player.FallingBombs().Count > 0));
-                Assert.Equal(caught, player.Caught);
+                Assert.Equal(caughtSoFar, player.Caught);
 
                 // The speed boost on B: Denis runs further in the same frames.
                 float start = player.Denis.Position.X;

@@ -154,6 +154,20 @@ namespace BombsAway.Tests
             else Frames(1);
         }
 
+        /// <summary>
+        /// Denis stands under the lowest black bomb as it is about to land, and no other bomb
+        /// falls near enough to land on him as well.
+        /// </summary>
+        public bool UnderALoneBlackBomb()
+        {
+            List<ScreenItem> bombs = FallingBombs();
+            if (bombs.Count == 0 || bombs[0].Position.Y < 420 || Math.Abs(bombs[0].Position.X - 2 - Denis.Position.X) > 6)
+                return false;
+            string[] kinds = { @"Sprites\Bombs\blackbombs", @"Sprites\Bombs\smokebombs", @"Sprites\Bombs\powerupbombs" };
+            return Screen.Count(item => kinds.Contains(item.Texture) && item.Position.Y > bombs[0].Position.Y - 60
+                                        && Math.Abs(item.Position.X - bombs[0].Position.X) < 45) == 1;
+        }
+
         /// <summary>Walks Denis to the far left, away from every bomb.</summary>
         public void StandAside()
         {
