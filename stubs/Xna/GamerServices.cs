@@ -122,6 +122,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static void ShowMarketplace(PlayerIndex player)
         {
             XnaStandIn.StandIn.MarketplaceShows++;
+            Console.WriteLine("[Guide] Marketplace shown for player " + player + "; no purchase is made here.");
             visible = true;
         }
 

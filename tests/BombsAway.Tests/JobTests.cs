@@ -146,9 +146,7 @@ namespace BombsAway.Tests
             using (Player player = new Player())
             {
                 player.StartPlaying();
-                Assert.True(player.Play(player.CatchNext, () => player.Caught == "1"));
-                player.StandAside();
-                Assert.True(player.Until(() => player.Shows("G A M E  O V E R"), 8000));
+                player.CatchOneThenLoseEveryLife();
                 int caught = int.Parse(player.Caught);
                 player.Press(Buttons.A);
                 // The game's record holds the level the last life was lost in.
@@ -248,9 +246,7 @@ namespace BombsAway.Tests
             {
                 storage = player.Storage;
                 player.StartPlaying();
-                Assert.True(player.Play(player.CatchNext, () => player.Caught == "1"));
-                player.StandAside();
-                Assert.True(player.Until(() => player.Shows("G A M E  O V E R"), 8000));
+                player.CatchOneThenLoseEveryLife();
                 score = player.Score;
                 player.Press(Buttons.A);
                 player.Press(Buttons.A);

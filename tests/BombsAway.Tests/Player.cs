@@ -174,6 +174,14 @@ namespace BombsAway.Tests
             while (Denis.Position.X > 30) Frames(1, Buttons.DPadLeft);
         }
 
+        /// <summary>Catches a black bomb, then misses until the game is over.</summary>
+        public void CatchOneThenLoseEveryLife()
+        {
+            Assert.True(Play(CatchNext, () => Caught == "1"));
+            StandAside();
+            Assert.True(Until(() => Shows("G A M E  O V E R"), 8000));
+        }
+
         public int Lives { get { return Textures(@"Sprites\Denis\denis-head").Count; } }
 
         /// <summary>Holds a button until the screen shows what is wanted.</summary>
