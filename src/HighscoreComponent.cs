@@ -109,9 +109,12 @@ namespace BombsAway
                 return;
             loadedFrom = storage_;
             highscores.Clear();
-            if (storage_ == null || !File.Exists(ScoresFile()))
+            if (storage_ == null)
                 return;
-            foreach (string line in File.ReadAllLines(ScoresFile()))
+            string file = ScoresFile();
+            if (!File.Exists(file))
+                return;
+            foreach (string line in File.ReadAllLines(file))
             {
                 Highscore hs = new Highscore();
                 if (hs.Decode(line))

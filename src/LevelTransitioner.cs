@@ -52,7 +52,6 @@ namespace BombsAway
         public void ShowFadingText()
         {
             currentFadingType = FadingTypes.FadeIn;
-            transitionComplete = false;
             Reset2();
         }
 
