@@ -71,10 +71,10 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         internal SignedInGamerCollection() { }
 
-        /// <summary>The profile on pad One while signed in; nobody on the other pads.</summary>
+        /// <summary>The profile on pad One, always signed in; nobody on the other pads.</summary>
         public SignedInGamer this[PlayerIndex index]
         {
-            get { return index == PlayerIndex.One && Guide.signedIn ? profile : null; }
+            get { return index == PlayerIndex.One ? profile : null; }
         }
     }
 
@@ -94,7 +94,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public static class Guide
     {
-        internal static bool signedIn = true;
         static bool visible;
         static AsyncCallback selectorCallback;
         static SelectorResult selector;
@@ -126,9 +125,9 @@ namespace Microsoft.Xna.Framework.GamerServices
             visible = true;
         }
 
+        /// <summary>Nothing to do: pad One's profile never signs out.</summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
-            signedIn = true;
         }
 
         internal static void Close()
