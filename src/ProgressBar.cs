@@ -126,7 +126,7 @@ namespace BombsAway
                 spriteBatch.Draw(BarTexture, new Vector2(Position.X + (borderSize*2), Position.Y + (borderSize*3)), Color.White);
             // The percentage text is centred using the background texture's size and drawn in
             // black.
-            if (showValue) spriteBatch.DrawString(valueFont, _value.ToString() + "%", new Vector2(Position.X + (borderSize * 2 + BackTexture.Width) / 2 - valueFont.MeasureString(_value.ToString() + "%").X / 2, Position.Y + (borderSize * 2 + BackTexture.Height) / 2 - valueFont.MeasureString(_value.ToString() + "%").Y / 2), Color.Black);
+            if (showValue) spriteBatch.DrawString(valueFont, _value.ToString("G7") + "%", new Vector2(Position.X + (borderSize * 2 + BackTexture.Width) / 2 - valueFont.MeasureString(_value.ToString("G7") + "%").X / 2, Position.Y + (borderSize * 2 + BackTexture.Height) / 2 - valueFont.MeasureString(_value.ToString("G7") + "%").Y / 2), Color.Black);
             spriteBatch.End();
             
             base.Draw(gameTime);

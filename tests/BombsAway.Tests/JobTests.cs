@@ -207,10 +207,10 @@ namespace BombsAway.Tests
                 player.ToTitle();
                 player.Choose("Game Settings", Player.TitleMenu);
                 Assert.True(player.Shows("Music Volume"));
-                Assert.Equal(20, MusicVolume(player));
+                Assert.True(player.Shows("20%"));
                 player.Frames(10, Buttons.DPadRight);
                 player.Frames(1);
-                Assert.Equal(30, MusicVolume(player));
+                Assert.True(player.Shows("30%"));
                 player.Press(Buttons.A);
                 Assert.False(player.Shows("Music Volume"));
 
@@ -222,19 +222,9 @@ namespace BombsAway.Tests
                 {
                     again.ToTitle();
                     again.Choose("Game Settings", Player.TitleMenu);
-                    Assert.Equal(30, MusicVolume(again));
+                    Assert.True(again.Shows("30%"));
                 }
             }
-        }
-
-        /// <summary>
-        /// The music bar's value, the first percentage drawn; a kept 0.3 shows as 30.000002 on
-        /// this runtime, so it is read to whole percents.
-        /// </summary>
-        static double MusicVolume(Player player)
-        {
-            string shown = player.Screen.First(item => item.Text != null && item.Text.EndsWith("%")).Text;
-            return Math.Round(double.Parse(shown.TrimEnd('%'), System.Globalization.CultureInfo.InvariantCulture), 2);
         }
 
         [Fact]
