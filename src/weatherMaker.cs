@@ -327,8 +327,9 @@ namespace BombsAway
             UpdateSky(gameTime);
 
             // Keeps updating while isRaining even after looksLikeRain is cleared, so drops already
-            // on screen finish their fall.
-            if (looksLikeRain || isRaining)
+            // on screen finish their fall, and while the rain sound plays, so that it stops even
+            // when no drop had reached the screen yet.
+            if (looksLikeRain || isRaining || (rainCue != null && rainCue.IsPlaying))
             {
                 UpdateRainDrops(gameTime);
             }
@@ -339,11 +340,9 @@ namespace BombsAway
             }
 
 
-            if (playWind)
-            {
-                UpdateWindSpeed(gameTime);
-            }
-            else
+            // The wind speed was already updated at the top; here a wind sound that is no longer
+            // wanted is stopped.
+            if (!playWind)
             {
                 if (windCue != null)
                 {
@@ -603,7 +602,7 @@ namespace BombsAway
                 bDrawLightning = true;
                 // A fresh cue is fetched for each strike because a cue that has played is not
                 // restarted.
-                thunderCue = weatherSoundBank.GetCue("thunder" + rand.Next(2, 3).ToString());
+                thunderCue = weatherSoundBank.GetCue("thunder" + rand.Next(1, 3).ToString());
                 thunderCue.Play();
             }
             

@@ -30,12 +30,12 @@ namespace BombsAway.IxvaTro
         }
 
         /// <summary>
-        /// A new Random each call is seeded from the clock, so calls close together can return the
-        /// same value.
+        /// One generator serves every call, so calls close together still give different values.
         /// </summary>
+        static Random rdm = new Random();
+
         public static float RandomFloat(float min, float max)
         {
-            Random rdm = new Random();
             return (float)((max - min) * rdm.NextDouble() + min);
         }  
     }

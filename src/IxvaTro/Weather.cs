@@ -55,10 +55,11 @@ namespace BombsAway.IxvaTro
             for (int i = 0; i < 1000; i++)
             {
                 _sprites.Rain.drops.Add(new RainDrop());
-                // Only origPosition is set here; position starts at zero and alive starts false,
-                // so these drops are not moved or drawn until something else sets them.
+                // Only the start point and a fall speed of 1 to 3 pixels a frame are set here;
+                // alive starts false, and UpdateRain starts each drop from origPosition once it rains.
                 _sprites.Rain.drops[_sprites.Rain.drops.Count - 1].origPosition = new Vector2(Helper.RandomFloat(-10, graphicsDevice.Viewport.Width),
                                                                                               Helper.RandomFloat(50, 300) * -1);
+                _sprites.Rain.drops[_sprites.Rain.drops.Count - 1].velocity.Y = Helper.RandomFloat(1, 3);
             }
         }
 
@@ -100,10 +101,13 @@ namespace BombsAway.IxvaTro
             UpdateClouds(gameTime);
 
             // Once isRaining is set it stays set until UpdateRain finds no live drop and turns it
-            // off, so rain keeps falling after the weather changes to a dry kind.
-            if (screenType == Types.LightRain || screenType == Types.Stormy || screenType == Types.Huricane || isRaining)
+            // off, so the drops already falling finish their fall after the weather changes to a
+            // dry kind.
+            bool rainyKind = _type == Types.LightRain || _type == Types.HeavyRain || _type == Types.Stormy || _type == Types.Huricane;
+            if (rainyKind || isRaining)
             {
-                isRaining = true;
+                // While UpdateRain runs, isRaining says whether drops start falling again.
+                isRaining = rainyKind;
                 UpdateRain(gameTime);
             }
         }
@@ -115,7 +119,7 @@ namespace BombsAway.IxvaTro
             graphicsDevice.Clear(screenType.sky.color);
             DrawClouds(spriteBatch);
 
-            if (screenType == Types.LightRain || screenType == Types.Stormy || screenType == Types.Huricane || isRaining)
+            if (_type == Types.LightRain || _type == Types.HeavyRain || _type == Types.Stormy || _type == Types.Huricane || isRaining)
             {
                 DrawRain(spriteBatch);
             }
@@ -125,15 +129,15 @@ namespace BombsAway.IxvaTro
 
         private WeatherType CopyWeatherType(WeatherType startWeather, WeatherType endWeather)
         {
-            // This is a reference assignment, so the returned object is the target preset itself
-            // and the next two lines write into that preset's own colours.
-            startWeather = endWeather;
-            startWeather.clouds.color = endWeather.color;
-            startWeather.sky.color = endWeather.color;
+            // A new object that keeps the colours as drawn, so they fade from there towards
+            // endWeather's and no preset is written into.
+            WeatherType copy = new WeatherType();
+            copy.clouds.color = startWeather.clouds.color;
+            copy.sky.color = startWeather.sky.color;
             cloudTransition = true;
             skyTransition = true;
 
-            return startWeather;
+            return copy;
         }
 
         private void UpdateSky(GameTime gameTime)
@@ -186,10 +190,10 @@ namespace BombsAway.IxvaTro
 
             foreach (WeatherObject cloud in _sprites.Clouds)
             {
-                // Uses <= on the index, so count + 1 clouds are active; for example, count 2 keeps
-                // indices 0, 1 and 2. IndexOf on each pass makes this loop quadratic in the number
-                // of clouds.
-                if (_sprites.Clouds.IndexOf(cloud) <= _type.clouds.count)
+                // The clouds whose index is below the kind's count are active; for example, count
+                // 2 keeps indices 0 and 1. IndexOf on each pass makes this loop quadratic in the
+                // number of clouds.
+                if (_sprites.Clouds.IndexOf(cloud) < _type.clouds.count)
                 {
                     // Clouds that have no rightward speed are given one from the current kind's
                     // wind range, so they always move right.
@@ -223,18 +227,24 @@ namespace BombsAway.IxvaTro
             bool anyDrops = true;
             foreach (RainDrop drop in _sprites.Rain.drops)
             {
+                // While it rains, a drop that is not falling starts again from its start point.
+                if (!drop.alive && isRaining)
+                {
+                    drop.position = drop.origPosition;
+                    drop.alive = true;
+                }
                 if (drop.alive)
                 {
-                    // Drops move by the wind vector of the target kind. A kind whose Y wind is
-                    // zero never moves its drops down.
-                    drop.position += _type.wind.velocity;
+                    // Drops fall by their own speed and drift by the wind vector of the target
+                    // kind.
+                    drop.position += drop.velocity + _type.wind.velocity;
 
                     // bottom of screen?
                     if (drop.position.Y >= graphicsDevice.Viewport.Height)
                     {
-                        // Only Y goes back to the start height, so the drop keeps its drifted X
-                        // and moves further across the screen on each fall.
-                        drop.position.Y = drop.origPosition.Y;
+                        // The drop goes back to its start point, so the wind's drift does not
+                        // carry it further across the screen on each fall.
+                        drop.position = drop.origPosition;
                         if (isRaining)
                         {
                             drop.alive = true;
@@ -262,6 +272,10 @@ namespace BombsAway.IxvaTro
                 _sounds.RainCue.Stop(AudioStopOptions.Immediate);
                 isRaining = false;
             }
+            else
+            {
+                isRaining = true;
+            }
         }
 
         private void DrawClouds(SpriteBatch spriteBatch)
@@ -286,7 +300,7 @@ namespace BombsAway.IxvaTro
         #region Classes
 
         /// <summary>
-        /// One instance of each preset is shared. Because Type copies by reference, a fade writes
+        /// One instance of each preset is shared. A fade works on a copy, so it does not write
         /// into these objects.
         /// </summary>
         public class WeatherTypes

@@ -102,6 +102,24 @@ namespace BombsAway.Tests
             Assert.Equal(10, summary.levelData[1].blackBombsCount);
         }
 
+        [Fact]
+        public void EachWeatherTypeShowsItsNumberOfClouds()
+        {
+            using (Player player = new Player())
+            {
+                player.ToTitle();
+                object weather = Field<object>(player.Game, "weather");
+                Action<string> set = type => weather.GetType().GetProperty("WeatherType")
+                    .SetValue(weather, Enum.Parse(weather.GetType().GetNestedType("WeatherTypes"), type));
+                List<GameObject> clouds = (List<GameObject>)weather.GetType().GetField("clouds").GetValue(weather);
+
+                set("Storm");
+                Assert.Equal(8, clouds.FindAll(cloud => cloud.alive).Count);
+                set("Sunny");
+                Assert.Equal(new[] { true, true, false }, new[] { clouds[0].alive, clouds[1].alive, clouds[2].alive });
+            }
+        }
+
         static Highscore Score(string gamer, long score, DateTime when)
         {
             Highscore hs = new Highscore();
