@@ -1463,7 +1463,7 @@ namespace BombsAway
 
                                 if (!playerOneGamePadState.IsConnected)
                                 {
-                                    gamePaused = true;
+                                    PauseGame();
                                     return;
                                 }
                                 // Controlling Denis
@@ -1948,7 +1948,9 @@ namespace BombsAway
                 magicText.alive = true;
                 scoreKeeper.livesRemaining++;
                 otherSoundBank.PlayCue("extraman");
-                scoreTracker = 0;
+                // An extra man from a power-up keeps the points counted towards the next one.
+                if (scoreTracker >= tempScore)
+                    scoreTracker = 0;
                 scoreKeeper.ForceStop();
             }
 

@@ -64,15 +64,17 @@ namespace BombsAway
                 return false;
 
             _isOperationPending = true;
+            StorageContainer container = null;
+            FileStream fs = null;
 
             try
             {
-                StorageContainer container = _storageDevice.OpenContainer("BombsAway");
+                container = _storageDevice.OpenContainer("BombsAway");
                  
                 string path = Path.Combine(container.Path, "settings.xml");
 
                 // FileMode.Create overwrites any earlier settings file.
-                FileStream fs = File.Open(path, FileMode.Create);
+                fs = File.Open(path, FileMode.Create);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(SettingProperties));
                 serializer.Serialize(fs, this.settings);
@@ -84,6 +86,9 @@ namespace BombsAway
             }
             catch (Exception)
             {
+                // A failed save still closes what it opened.
+                if (fs != null) fs.Close();
+                if (container != null) container.Dispose();
             }
 
             _isOperationPending = false;
@@ -98,10 +103,12 @@ namespace BombsAway
                 return false;
 
             _isOperationPending = true;
+            StorageContainer container = null;
+            FileStream fs = null;
 
-            // When the device is disconnected, Load returns false and settings are left as they
-            // were.
-            if (!_storageDevice.IsConnected)
+            // When no device is set or it is disconnected, Load returns false and settings are
+            // left as they were.
+            if (_storageDevice == null || !_storageDevice.IsConnected)
             {
                 retVal = false;
             }
@@ -110,10 +117,10 @@ namespace BombsAway
 
                 try
                 {
-                    StorageContainer container = _storageDevice.OpenContainer("BombsAway");
+                    container = _storageDevice.OpenContainer("BombsAway");
                     string path = Path.Combine(container.Path, "settings.xml");
 
-                    FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+                    fs = new FileStream(path, FileMode.Open, FileAccess.Read);
                     XmlSerializer serializer = new XmlSerializer(typeof(SettingProperties));
 
                     this.settings = (SettingProperties)serializer.Deserialize(fs);
@@ -125,6 +132,9 @@ namespace BombsAway
                 }
                 catch (SystemException)
                 {
+                    // A missing or unreadable file still closes what it opened.
+                    if (fs != null) fs.Close();
+                    if (container != null) container.Dispose();
                     retVal = false;
                 }
 

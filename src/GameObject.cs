@@ -10,7 +10,8 @@ namespace BombsAway
     /// </summary>
     public class GameObject
     {
-        private Random rand = new Random();
+        // One generator for every object, so objects made in the same tick still differ.
+        private static Random rand = new Random();
         public Point currentFrame = new Point(0, 0);
         public Color[] textureData;
         public Matrix transform;
@@ -128,8 +129,8 @@ namespace BombsAway
                 // instead of one frame.
                 if (sheetSize.X == 0 && sheetSize.Y == 0)
                 {
-                    // Drawn with a zero origin, so position is the top-left corner, while
-                    // transform uses center as its pivot.
+                    // Drawn with a zero origin, so position is the top-left corner, as in
+                    // transform.
                     spriteBatch.Draw(sprite, position, null, drawColor, rotation, Vector2.Zero
                                      , scale, spriteEffect, 0);
                 }
@@ -167,11 +168,6 @@ namespace BombsAway
                         }
                     }
                 }
-
-                // This runs every frame, and the same counter is incremented again when
-                // autoIncrementVelocity is set, so elapsed time is counted twice while speed-up is
-                // active.
-                timeSinceLastVelocityIncrement += gameTime.ElapsedGameTime.Milliseconds;
 
                 if (autoIncrementScale == true)
                 {
@@ -216,10 +212,9 @@ namespace BombsAway
                 if (sheetSize.X != 0 || sheetSize.Y != 0)
                     AnimateFrames(gameTime);
                 UpdateRectangle();
-                // Built in the order: move center to the origin, scale, rotate, then translate to
-                // position.
+                // Built as Draw places the sprite, with a zero origin: scale, rotate about the
+                // top-left corner, then translate to position.
                 transform =
-                    Matrix.CreateTranslation(new Vector3(-center, 0.0f)) *
                     Matrix.CreateScale(scale) *
                     Matrix.CreateRotationZ(rotation) *
                     Matrix.CreateTranslation(new Vector3(position, 0.0f));

@@ -27,9 +27,8 @@ namespace BombsAway
 
         public Color GetRandomColor()
         {
-            // A new Random is made on each call, so calls made very close together can return the
-            // same colour. Next(0, 255) excludes 255, so a channel never reaches full strength.
-            Random r = new Random();
+            // The class's one generator serves every call, so calls close together still differ.
+            // Next(0, 255) excludes 255, so a channel never reaches full strength.
             return new Color((byte)r.Next(0, 255), (byte)r.Next(0, 255), (byte)r.Next(0, 255));
         }
 

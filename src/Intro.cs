@@ -161,10 +161,10 @@ namespace BombsAway
                         }
                         else if (s.currentAlphaValue >= s.maxAlphaValue)
                         {
-                            // The hold time only grows on fade-tick frames and by one frame's time
-                            // each, so the wait after reaching the cap lasts longer than
+                            // The hold time grows on fade-tick frames, by the fadeInDelay that each
+                            // tick stands for, so the wait after reaching the cap lasts about
                             // fadeWaitAfterMax in real time.
-                            s.timeToFadeOut += gameTime.ElapsedGameTime.Milliseconds;
+                            s.timeToFadeOut += s.fadeInDelay;
                             if (s.timeToFadeOut > s.fadeWaitAfterMax)
                             {
                                 s.timeToFadeOut -= s.fadeWaitAfterMax;

@@ -42,12 +42,14 @@ namespace BombsAway
                 GamePad.SetVibration(controllingPlayer, 1f, 0f);
                 leftActive = true;
                 rightActive = false;
+                timeSinceLastLeftChange = 0;
             }
             else if (!rightActive)
             {
                 GamePad.SetVibration(controllingPlayer, 0f, 1f);
                 leftActive = false;
                 rightActive = true;
+                timeSinceLastRightChange = 0;
 
             }
         }
@@ -75,8 +77,8 @@ namespace BombsAway
             if(leftActive)
             {
                 timeSinceLastLeftChange += gameTime.ElapsedGameTime.Milliseconds;
-                // Leftover time is carried over rather than reset, and the motor flag is cleared
-                // before Stop so that Stop picks the silent branch.
+                // Each pulse times from zero, as Start resets its timer, and the motor flag is
+                // cleared before Stop so that Stop picks the silent branch.
                 if (timeSinceLastLeftChange > leftShutOffDelay)
                 {
                     timeSinceLastLeftChange -= leftShutOffDelay;

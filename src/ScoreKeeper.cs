@@ -86,6 +86,7 @@ namespace BombsAway
         {
             _score = 0;
             countTo = 0;
+            newHighScore = false;
         }
 
         /// <summary>
@@ -260,9 +261,9 @@ namespace BombsAway
                 zeroString += '_';
                 i++;
             }
-            // Half the bar width, measured with textFont, is the center used to place the
-            // numerator and the denominator.
-            centerPoint = (textFont.MeasureString(zeroString)).X*.5f;
+            // Half the bar width, measured with the fractionFont it is drawn in, is the center used
+            // to place the numerator and the denominator.
+            centerPoint = (fractionFont.MeasureString(zeroString)).X*.5f;
             spriteBatch.DrawString(fractionFont, currentBlackBombCount.ToString(),
                                    new Vector2(
                                        drawPosition.X + centerPoint -

@@ -1,5 +1,5 @@
 // Stand-in for SharpNeatLib.Maths.FastRandom (SharpNEAT), which no package registry serves.
-// Only what Helper.cs calls: the parameterless constructor and NextDouble().
+// Only what Helper.cs calls: the parameterless constructor, NextDouble() and Next(int, int).
 using System;
 
 namespace SharpNeatLib.Maths
@@ -28,6 +28,14 @@ namespace SharpNeatLib.Maths
             x = y; y = z; z = w;
             w = w ^ (w >> 19) ^ t ^ (t >> 8);
             return (w >> 1) * (1.0 / 2147483648.0);
+        }
+
+        /// <summary>
+        /// An int from lowerBound up to, not including, upperBound.
+        /// </summary>
+        public int Next(int lowerBound, int upperBound)
+        {
+            return lowerBound + (int)(NextDouble() * (upperBound - lowerBound));
         }
     }
 }

@@ -34,7 +34,6 @@ namespace Microsoft.Xna.Framework
         static Vector2 From(Num.Vector2 v) { return new Vector2(v.X, v.Y); }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
-        public static Vector2 operator -(Vector2 v) { return new Vector2(-v.X, -v.Y); }
     }
 
     public struct Vector3

@@ -204,6 +204,9 @@ namespace BombsAway.Tests
         {
             using (Player player = new Player())
             {
+                // A settings file left empty, as by a save cut short, gives way to the defaults.
+                Directory.CreateDirectory(Path.GetDirectoryName(player.SettingsFile));
+                File.WriteAllText(player.SettingsFile, "");
                 player.ToTitle();
                 player.Choose("Game Settings", Player.TitleMenu);
                 Assert.True(player.Shows("Music Volume"));
@@ -305,7 +308,10 @@ namespace BombsAway.Tests
                 player.StartPlaying();
                 player.StandAside();
                 Assert.True(player.Until(() => StandIn.Vibration(PlayerIndex.One).Max() == 1));
-                Assert.True(player.Until(() => StandIn.Vibration(PlayerIndex.One).Max() == 0, 60));
+                // Each explosion's pulse runs its whole time, so the pad rumbles on while the
+                // bombs blow up one by one, then stops and stays still.
+                Assert.True(player.Until(() => StandIn.Vibration(PlayerIndex.One).Max() == 0, 120));
+                Assert.False(player.Until(() => StandIn.Vibration(PlayerIndex.One).Max() > 0, 60));
             }
         }
     }

@@ -204,6 +204,7 @@ namespace BombsAway.Tests
             {
                 GameData data = new GameData();
                 Assert.False(data.Save());
+                Assert.False(data.Load());
                 data.SetStorageDevice(Guide.EndShowStorageDeviceSelector(null));
                 Assert.False(data.Load());
 
