@@ -87,11 +87,12 @@ namespace BombsAway
                         optionPosition = new Vector2(drawPoint.X + ((margin.X * i) + 1) + optionOffset, drawPoint.Y);
                         optionOffset += font.MeasureString(Options[i]).X;
                     }
+                    // The centring shift is kept apart from optionOffset, which a row still needs
+                    // for the options after this one.
                     if (centerOptions)
                     {
                         longestLength = GetLongestOption();
-                        optionOffset = longestLength - font.MeasureString(Options[i]).X;
-                        optionPosition.X += (optionOffset * .5f);
+                        optionPosition.X += ((longestLength - font.MeasureString(Options[i]).X) * .5f);
                     }
                     spriteBatch.DrawString(font, Options[i].ToString(), optionPosition, useColor);
                 }

@@ -39,8 +39,7 @@ namespace BombsAway
                 // Replacing the rows recomputes total height and stopPoint so scrolling and the
                 // thumb size match the new content.
                 _rows = value;
-                if (showScrollBar)
-                    SetupScrollBar();
+                SetupScrollBar();
             }
         }
         bool _alive = false;
@@ -54,7 +53,7 @@ namespace BombsAway
                     // Setup only runs on a false-to-true change, so setting alive to true again
                     // does not rebuild the scroll bar textures.
                     _alive = value;
-                    if (_alive && showScrollBar)
+                    if (_alive)
                     {
                         SetupScrollBar();
 
@@ -115,6 +114,7 @@ namespace BombsAway
             {
                 velocity = -0.5f;
             }
+            if (scrollBarBorderTexture != null) scrollBarBorderTexture.Dispose();
             scrollBarBorderTexture = null;
         }
 
@@ -122,19 +122,37 @@ namespace BombsAway
         {
             Vector2 scrollBarSize = new Vector2();
             itemsHeight = 0;
+            // The rows' height and the scroll range are needed whether or not the bar is shown.
+            foreach (Row r in _rows)
+            {
+                itemsHeight += r.Height;
+            }
+
+            if (itemsHeight > textBoxSize.Y)
+            {
+                // This is the lowest offset, at which the last row's bottom sits on the box's
+                // bottom edge; the (textBoxPosition.Y - startPoint) term takes the gap between
+                // startPoint and the box top into account.
+                stopPoint = -itemsHeight + startPoint + (textBoxPosition.Y - startPoint) + textBoxSize.Y;
+            }
+            else
+            {
+                stopPoint = startPoint;
+            }
+
             if (showScrollBar)
             {
+                // The textures of an earlier setup are released before new ones are made.
+                if (scrollBarBorderTexture != null) scrollBarBorderTexture.Dispose();
+                if (scrollBarBackTexture != null) scrollBarBackTexture.Dispose();
+                if (scrollBarTexture != null) scrollBarTexture.Dispose();
                 scrollBarBorderTexture = CreateRectangle(9, (int)(textBoxSize.Y - 1), Color.DarkGray);
                 scrollBarBackTexture = CreateRectangle(7, (int)(textBoxSize.Y - 3), Color.Gray);
 
                 scrollBarSize.X = 3;
-                foreach (Row r in _rows)
-                {
-                    itemsHeight += r.Height;
-                }
 
-                // Content shorter than the box gets a full-length thumb and no scroll bar.
-                if (itemsHeight < textBoxSize.Y)
+                // Content no taller than the box gets a full-length thumb and no scroll bar.
+                if (itemsHeight <= textBoxSize.Y)
                 {
                     scrollBarSize.Y = scrollBarBackTexture.Height - 6;
                     scrollBarNeeded = false;
@@ -152,18 +170,6 @@ namespace BombsAway
                 }
 
                 scrollBarTexture = CreateRectangle((int)scrollBarSize.X, (int)scrollBarSize.Y, Color.LightGray);
-
-                if (itemsHeight > textBoxSize.Y)
-                {
-                    // This is the lowest offset, at which the last row's bottom sits on the box's
-                    // bottom edge; the (textBoxPosition.Y - startPoint) term takes the gap between
-                    // startPoint and the box top into account.
-                    stopPoint = -itemsHeight  + startPoint - (textBoxPosition.Y-startPoint) + textBoxSize.Y;
-                }
-                else
-                {
-                    stopPoint = startPoint;
-                }
 
             }
 
@@ -216,9 +222,10 @@ namespace BombsAway
                 }
                 else if (allowSelection && _rows.Count > 0)
                 {
-                    // The time is added once per pad per frame, so with four pads the repeat delay
-                    // passes about four times as fast.
-                    timeSinceLastSelectionChange += gameTime.ElapsedGameTime.Milliseconds;
+                    // Time builds up only while this pad holds the D-pad down or up, as in the
+                    // menus, so idle pads do not speed up the repeat.
+                    if (gamePadState.DPad.Down == ButtonState.Pressed || gamePadState.DPad.Up == ButtonState.Pressed)
+                        timeSinceLastSelectionChange += gameTime.ElapsedGameTime.Milliseconds;
                     if (timeSinceLastSelectionChange > autoSelectionChangeDelay)
                     {
                         // Subtracting rather than resetting keeps any remainder, so holding the
@@ -332,9 +339,8 @@ namespace BombsAway
         {
             float catchVal = 0;
             catchVal = startPoint;
-            // Adds the heights of rows 1 through the index of r, not rows 0 through index-1, so
-            // each position is shifted by one row relative to the draw loop.
-            for (int i = _rows.IndexOf(r);  1 <= i; i--)
+            // Adds the heights of the rows above r, as the draw loop places them.
+            for (int i = _rows.IndexOf(r) - 1;  0 <= i; i--)
             {
                     catchVal += _rows[i].Height;
             }
@@ -430,7 +436,7 @@ namespace BombsAway
         private Texture2D CreateRectangle(int width, int height, Color filledColor)
         {
             // This allocates a new GPU texture on each call; SetupScrollBar creates three each
-            // time it runs.
+            // time it runs and releases the three it made before.
             Texture2D rectangleTexture = new Texture2D(GraphicsDevice, width, height, 1, TextureUsage.None, SurfaceFormat.Color);
             Color[] color = new Color[(width) * (height)];
             for (int i = 0; i < color.Length; i++)

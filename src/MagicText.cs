@@ -177,9 +177,9 @@ namespace BombsAway
                     {
                         if (this.AccelerateOffScreen())
                         {
-                            // Keeping the remainder means the next showing's hold starts partly
-                            // counted.
-                            timeSinceOnScreenIncrement -= timeSinceOnScreenIncrementDelay;
+                            // The count also ran on while the text slid off, so the next showing's
+                            // hold starts again from zero.
+                            timeSinceOnScreenIncrement = 0;
                             
                             // Rebuilding puts the letters back at the left start with their
                             // original speeds, and Text is unchanged.

@@ -9,7 +9,8 @@ namespace BombsAway
 {
     /// <summary>
     /// A message box centred on screen with a title, text and Ok or Ok/Cancel prompts. It hides
-    /// when the controlling player newly presses A.
+    /// when the controlling player newly presses A (Ok) or, with Ok/Cancel, B (Cancel), and
+    /// dialogeResult tells which.
     /// </summary>
     public class MessageBox : Microsoft.Xna.Framework.DrawableGameComponent
     {
@@ -72,6 +73,15 @@ namespace BombsAway
             if (gamePadState.Buttons.A == ButtonState.Pressed &&
                         previousGamePadState.Buttons.A == ButtonState.Released)
             {
+                dialogeResult = DialogeResults.Ok;
+                alive = false;
+                previousGamePadState = default(GamePadState);
+            }
+            else if (MessageOptions == MessageBoxChoices.OkCancel &&
+                        gamePadState.Buttons.B == ButtonState.Pressed &&
+                        previousGamePadState.Buttons.B == ButtonState.Released)
+            {
+                dialogeResult = DialogeResults.Cancel;
                 alive = false;
                 previousGamePadState = default(GamePadState);
             }

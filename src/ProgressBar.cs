@@ -56,21 +56,30 @@ namespace BombsAway
         {
             // The background is inset by the border on each side. borderSize must be less than
             // half of Width and Height, or the size goes to zero or below.
+            // The textures built before are released first.
+            if (BackTexture != null) BackTexture.Dispose();
             BackTexture = CreateRectangle(Width - (borderSize*2), Height - (borderSize*2), backColor);
             if(borderSize > 0)
+            {
+                if (BorderTexture != null) BorderTexture.Dispose();
                 BorderTexture = CreateRectangle(Width, Height, borderColor);
+            }
             UpdateValue();
         }
 
         public void UpdateValue()
         {
             // Fill width is Width × Value/100, capped so it never exceeds the inner space. For
-            // example, Width 200, border 2 and value 50 give 100 px, with a cap of 192.
-            float width = MathHelper.Clamp((float)(Width * (_value * (double)0.01)), 0, Width - (borderSize*4));
+            // example, Width 200, border 2 and value 50 give 100 px, with a cap of 192. A positive
+            // value shows at least 1 px, since no narrower texture can be made.
+            float width = MathHelper.Clamp((float)(Width * (_value * (double)0.01)), 1, Width - (borderSize*4));
             // Zero width would make an empty texture, so no bar is built at 0 or below, and Draw
-            // skips it too.
+            // skips it too. A new bar releases the one before.
             if(_value > 0)
+            {
+                if (BarTexture != null) BarTexture.Dispose();
                 BarTexture = CreateRectangle(width, Height - (borderSize * 6), barColor);
+            }
         }
 
         private Texture2D CreateRectangle(float width, float height, Color filledColor)

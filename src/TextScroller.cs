@@ -110,7 +110,8 @@ namespace BombsAway
 
         /// <summary>
         /// Returns to the start and sets full opacity. Scroll-bar textures are only created here,
-        /// so showScrollBar must be set before the first Reset and before Draw.
+        /// so showScrollBar must be set before the first Reset and before Draw. Their sizes are
+        /// fixed, so they are made once.
         /// </summary>
         public void Reset()
         {
@@ -119,7 +120,7 @@ namespace BombsAway
             timeSinceLastVelocityIncrement = 0;
             if (autoScroll) velocity = -0.5f;
 
-            if (showScrollBar)
+            if (showScrollBar && scrollBarTexture == null)
             {
                 scrollBarTexture = CreateRectangle(3, 28, Color.LightGray);
                 scrollBarBorderTexture = CreateRectangle(9, 299, Color.DarkGray);
@@ -152,8 +153,8 @@ namespace BombsAway
                 {
                     timeSinceLastAutoFadeIncrement -= autoIncrementFadeDelay;
                     // Alpha drops 3 every 20 ms, so 255 reaches 0 in about 85 steps, roughly 1.7
-                    // s. Without autoRestart it keeps going below zero.
-                    mAlphaValue -= autoFadeIncrement;
+                    // s. Without autoRestart it stays at zero.
+                    mAlphaValue = Math.Max(mAlphaValue - autoFadeIncrement, 0);
 
                     if (mAlphaValue <= 0)
                         if (autoRestart)
@@ -162,9 +163,9 @@ namespace BombsAway
             }
             else mAlphaValue = 255;
 
-            // All four pads are polled, and each one overwrites velocity and moves the text.
-            // Scroll steps therefore add up over the pads in one frame, and auto-scroll moves four
-            // times per frame.
+            // All four pads are polled, and each one sets velocity and moves the text, so the
+            // steps of pads held at the same time add up. Auto-scroll moves once a frame, with
+            // the first pad.
             for (PlayerIndex playerIndex = PlayerIndex.One;
                 playerIndex <= PlayerIndex.Four;
                 playerIndex++)
@@ -172,7 +173,7 @@ namespace BombsAway
                 GamePadState gps = GamePad.GetState(playerIndex);
                 
                 if (autoScroll) 
-                    velocity = -0.1f;
+                    velocity = playerIndex == PlayerIndex.One ? -0.1f : 0;
                 else if (gps.DPad.Down == ButtonState.Pressed)
                     velocity = -4;
                 else if (gps.DPad.Up == ButtonState.Pressed)
@@ -185,14 +186,14 @@ namespace BombsAway
                 // Clamp(value, min, max) takes stopPoint as the minimum and startPoint as the
                 // maximum.
                 TextScroll = MathHelper.Clamp(TextScroll + velocity, stopPoint, startPoint);
+            }
 
-                foreach (GameObject g in textGraphics)
-                {
-                    // Graphics are placed from their original Y plus the scroll offset, so they
-                    // move in step with the text.
-                    g.position.Y = g.origPosition.Y + TextScroll;
-                    g.Update(gameTime);
-                }
+            foreach (GameObject g in textGraphics)
+            {
+                // Graphics are placed from their original Y plus the scroll offset, so they
+                // move in step with the text; each is updated once a frame.
+                g.position.Y = g.origPosition.Y + TextScroll;
+                g.Update(gameTime);
             }
             
             base.Update(gameTime);

@@ -109,10 +109,14 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public class Texture2D
+    public class Texture2D : IDisposable
     {
         readonly int width, height;
         internal readonly string Name;
+        internal bool Disposed;
+
+        /// <summary>Generated textures made and not yet disposed, as on the graphics card.</summary>
+        internal static int GeneratedInUse;
 
         internal Texture2D(string name, int width, int height)
         {
@@ -122,11 +126,11 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public Texture2D(GraphicsDevice graphicsDevice, int width, int height)
-            : this("generated", width, height) { }
+            : this("generated", width, height) { GeneratedInUse++; }
 
         public Texture2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels,
                          TextureUsage usage, SurfaceFormat format)
-            : this("generated", width, height) { }
+            : this("generated", width, height) { GeneratedInUse++; }
 
         public int Width { get { return width; } }
         public int Height { get { return height; } }
@@ -135,6 +139,12 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             if (data.Length != width * height)
                 throw new ArgumentException("The data does not fit the texture.", "data");
+        }
+
+        public void Dispose()
+        {
+            if (!Disposed && Name == "generated") GeneratedInUse--;
+            Disposed = true;
         }
     }
 
@@ -215,6 +225,7 @@ namespace Microsoft.Xna.Framework.Graphics
         void Add(Texture2D texture, Vector2 position, Color color)
         {
             if (texture == null) throw new ArgumentNullException("texture");
+            if (texture.Disposed) throw new ObjectDisposedException("texture");
             items.Add(new ScreenItem(null, texture.Name, position, color));
         }
     }

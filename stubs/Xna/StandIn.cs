@@ -1,6 +1,7 @@
 // The stand-in's own surface (no XNA counterpart), see README.md: the screen record, the calls
-// tests use to set pad One, read the motors and mark the game purchased, and the reader that
-// turns standard input into pad One's steps when the game runs as a program.
+// tests use to set pad One, read the motors, count the textures in use and mark the game
+// purchased, and the reader that turns standard input into pad One's steps when the game runs
+// as a program.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -63,6 +64,9 @@ namespace XnaStandIn
         {
             return game.GraphicsDevice == null ? new List<ScreenItem>() : game.GraphicsDevice.Shown;
         }
+
+        /// <summary>How many textures the game made itself and has not disposed.</summary>
+        public static int GeneratedTexturesInUse { get { return Texture2D.GeneratedInUse; } }
 
         /// <summary>True once the game has ended (Exit, then its content unloaded).</summary>
         public static bool HasExited(Game game)

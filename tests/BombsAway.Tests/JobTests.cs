@@ -190,6 +190,10 @@ namespace BombsAway.Tests
                 Assert.True(player.Hold(Buttons.DPadRight, () => player.ShowsTexture(@"Backgrounds\player1Controls")));
                 Assert.False(player.Shows("   You must move Denis into position to catch the bombs that"));
                 Assert.True(player.Hold(Buttons.DPadRight, () => player.ShowsTexture(@"Sprites\Logo\logo")));
+                // The credits scroll up a tenth of a pixel a frame.
+                float logo = player.Textures(@"Sprites\Logo\logo").Single().Position.Y;
+                player.Frames(60);
+                Assert.Equal(logo - 6, player.Textures(@"Sprites\Logo\logo").Single().Position.Y, 1);
                 Assert.True(player.Until(() => player.Shows("Created by PELDERIX Studios  Springfield, ST  USA")));
                 Assert.True(player.Hold(Buttons.DPadLeft, () => player.ShowsTexture(@"Backgrounds\player1Controls")));
 
@@ -211,9 +215,12 @@ namespace BombsAway.Tests
                 player.Choose("Game Settings", Player.TitleMenu);
                 Assert.True(player.Shows("Music Volume"));
                 Assert.True(player.Shows("20%"));
+                int textures = StandIn.GeneratedTexturesInUse;
                 player.Frames(10, Buttons.DPadRight);
                 player.Frames(1);
                 Assert.True(player.Shows("30%"));
+                // Each step of the bar releases the texture of the step before.
+                Assert.Equal(textures, StandIn.GeneratedTexturesInUse);
                 player.Press(Buttons.A);
                 Assert.False(player.Shows("Music Volume"));
 
@@ -245,6 +252,10 @@ namespace BombsAway.Tests
                 player.Press(Buttons.A);
                 Assert.True(player.Until(() => player.Shows("Play Game")));
             }
+            // Two lower scores of other players.
+            File.AppendAllLines(Path.Combine(storage, "BombsAway", "highscores.txt"),
+                                new[] { "633000000000000000;Alien;2;Hard;0;0;Level Message;1",
+                                        "633000000000000000;Iggy;1;Hard;0;0;Level Message;1" });
 
             using (Player player = new Player(storage, purchased: true))
             {
@@ -258,6 +269,11 @@ namespace BombsAway.Tests
                 Assert.True(player.Shows("Score Details"));
                 Assert.Equal("Easy", player.After("Difficulty:  "));
                 Assert.Equal("1", player.After("Level:  "));
+                // Down held for 14 frames (over 150 ms, under 300) moves the selection one row,
+                // to the next score's details.
+                player.Frames(14, Buttons.DPadDown);
+                player.Frames(1);
+                Assert.Equal("Alien", player.After("Score Details"));
 
                 // My scores, then back to the title menu.
                 Assert.True(player.Hold(Buttons.RightShoulder, () => player.Shows("Friends Scores")));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -69,6 +70,26 @@ namespace BombsAway.Tests
                 addScore(new BlackBomb());
                 Assert.Equal(lives + 2, keeper.livesRemaining);
                 Assert.Equal(0, game.scoreTracker);
+
+                // The power-up's text slides to the centre and holds there for its two seconds,
+                // the next time as long as the first.
+                Func<int> held = () =>
+                {
+                    addScore(dud(1));
+                    int still = 0;
+                    string last = null;
+                    for (int i = 0; i < 400; i++)
+                    {
+                        player.Frames(1);
+                        string letters = string.Join(",", player.Screen.Where(item => item.Text != null && item.Text.Length == 1
+                                                                                      && item.Position.Y == 200).Select(item => item.Position.X));
+                        if (letters != "" && letters == last) still++;
+                        last = letters;
+                    }
+                    return still;
+                };
+                Assert.InRange(held(), 120, 130);
+                Assert.InRange(held(), 120, 130);
             }
         }
 
