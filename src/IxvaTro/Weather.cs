@@ -56,7 +56,8 @@ namespace BombsAway.IxvaTro
             {
                 _sprites.Rain.drops.Add(new RainDrop());
                 // Only the start point and a fall speed of 1 to 3 pixels a frame are set here;
-                // alive starts false, and UpdateRain starts each drop from origPosition once it rains.
+                // alive starts false, and UpdateRain starts each drop from origPosition once it
+                // rains.
                 _sprites.Rain.drops[_sprites.Rain.drops.Count - 1].origPosition = new Vector2(Helper.RandomFloat(-10, graphicsDevice.Viewport.Width),
                                                                                               Helper.RandomFloat(50, 300) * -1);
                 _sprites.Rain.drops[_sprites.Rain.drops.Count - 1].velocity.Y = Helper.RandomFloat(1, 3);
@@ -266,7 +267,8 @@ namespace BombsAway.IxvaTro
                     }
                 }
             }
-            // The rain sound stops and isRaining clears only after every drop has gone.
+            // The rain sound stops and isRaining clears only after every drop has gone; until
+            // then it stays set, so the next Update goes on with the falling drops.
             if (anyDrops)
             {
                 _sounds.RainCue.Stop(AudioStopOptions.Immediate);
