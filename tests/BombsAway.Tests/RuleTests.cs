@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace BombsAway.Tests
@@ -72,7 +73,9 @@ namespace BombsAway.Tests
                 Assert.Equal(0, game.scoreTracker);
 
                 // The power-up's text slides to the centre and holds there for its two seconds,
-                // the next time as long as the first.
+                // the next time as long as the first. The game is paused, so that no other bomb
+                // reaches Denis meanwhile; the text plays on.
+                player.Press(Buttons.Start);
                 Func<int> held = () =>
                 {
                     addScore(dud(1));
