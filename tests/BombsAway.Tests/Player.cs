@@ -168,10 +168,13 @@ namespace BombsAway.Tests
                                         && Math.Abs(item.Position.X - bombs[0].Position.X) < 45) == 1;
         }
 
-        /// <summary>Walks Denis to the far left, away from every bomb.</summary>
+        /// <summary>
+        /// Walks Denis to the far left, away from every bomb; it gives up after 3000 frames, as
+        /// when the level ended meanwhile and Denis stands still under its summary.
+        /// </summary>
         public void StandAside()
         {
-            while (Denis.Position.X > 30) Frames(1, Buttons.DPadLeft);
+            for (int i = 0; i < 3000 && Denis.Position.X > 30; i++) Frames(1, Buttons.DPadLeft);
         }
 
         /// <summary>Catches a black bomb, then misses until the game is over.</summary>
