@@ -96,6 +96,14 @@ namespace BombsAway.IxvaTro
             get { return _types; }
         }
 
+        /// <summary>
+        /// True while the kind faded towards is one that rains.
+        /// </summary>
+        private bool RainyKind
+        {
+            get { return _type == Types.LightRain || _type == Types.HeavyRain || _type == Types.Stormy || _type == Types.Huricane; }
+        }
+
         public void Update(GameTime gameTime)
         {
             UpdateSky(gameTime);
@@ -104,7 +112,7 @@ namespace BombsAway.IxvaTro
             // Once isRaining is set it stays set until UpdateRain finds no live drop and turns it
             // off, so the drops already falling finish their fall after the weather changes to a
             // dry kind.
-            bool rainyKind = _type == Types.LightRain || _type == Types.HeavyRain || _type == Types.Stormy || _type == Types.Huricane;
+            bool rainyKind = RainyKind;
             if (rainyKind || isRaining)
             {
                 // While UpdateRain runs, isRaining says whether drops start falling again.
@@ -120,7 +128,7 @@ namespace BombsAway.IxvaTro
             graphicsDevice.Clear(screenType.sky.color);
             DrawClouds(spriteBatch);
 
-            if (_type == Types.LightRain || _type == Types.HeavyRain || _type == Types.Stormy || _type == Types.Huricane || isRaining)
+            if (RainyKind || isRaining)
             {
                 DrawRain(spriteBatch);
             }
