@@ -1899,7 +1899,7 @@ namespace BombsAway
             bool SpeedBoost = false;
 
             int points = 0;
-            int tempScore = 10000;
+            int extraManScore = 10000;
 
             // Note: We'll send this directly into the score keeper and have
             // it update in the background until the update score reaches this value
@@ -1941,7 +1941,7 @@ namespace BombsAway
             scoreTracker += points;
 
             // Add 10,000 score?
-            if (scoreTracker >= tempScore || extraMan == true)
+            if (scoreTracker >= extraManScore || extraMan == true)
             {
                 powerUpsCollected++;
                 magicText.Text = "Player 1-UP!";
@@ -1949,7 +1949,7 @@ namespace BombsAway
                 scoreKeeper.livesRemaining++;
                 otherSoundBank.PlayCue("extraman");
                 // An extra man from a power-up keeps the points counted towards the next one.
-                if (scoreTracker >= tempScore)
+                if (scoreTracker >= extraManScore)
                     scoreTracker = 0;
                 scoreKeeper.ForceStop();
             }
@@ -3000,7 +3000,7 @@ namespace BombsAway
 
             bombSize = new Vector2(34f, 66f);
             explosionSize = new Vector2(64f, 64f);
-            int BA = bombs.AliveCount;
+            int aliveBombCount = bombs.AliveCount;
 
             
 
@@ -3065,7 +3065,7 @@ namespace BombsAway
 
                             explosion.alive = true;
 
-                            if (BA == 1)
+                            if (aliveBombCount == 1)
                             {
                                 otherSoundBank.PlayCue("Bomb explosion #1-Loud");
                             }
@@ -3222,7 +3222,7 @@ namespace BombsAway
         {
 
             // Used to Spice things up on harder setting
-            float difficultySetting = ((float)this.difficultySetting * (float).3) + 1;
+            float difficultyFactor = ((float)difficultySetting * .3f) + 1;
 
             switch (gameLevel)
             {
@@ -3411,17 +3411,17 @@ namespace BombsAway
                     break;
             }
 
-            blackBomb.minVelocity.Y = blackBomb.minVelocity.Y * difficultySetting;
-            blackBomb.maxVelocity.Y = blackBomb.maxVelocity.Y * difficultySetting;
-            smokeBomb.minVelocity.Y = smokeBomb.minVelocity.Y * difficultySetting;
-            smokeBomb.maxVelocity.Y = smokeBomb.maxVelocity.Y * difficultySetting;
+            blackBomb.minVelocity.Y = blackBomb.minVelocity.Y * difficultyFactor;
+            blackBomb.maxVelocity.Y = blackBomb.maxVelocity.Y * difficultyFactor;
+            smokeBomb.minVelocity.Y = smokeBomb.minVelocity.Y * difficultyFactor;
+            smokeBomb.maxVelocity.Y = smokeBomb.maxVelocity.Y * difficultyFactor;
             if (timeSinceLastBombDropDelayMin > 0)
             {
-                timeSinceLastBombDropDelayMin = (int)((float)timeSinceLastBombDropDelayMin / difficultySetting);
+                timeSinceLastBombDropDelayMin = (int)(timeSinceLastBombDropDelayMin / difficultyFactor);
             }
             if (timeSinceLastBombDropDelayMax > 0)
             {
-                timeSinceLastBombDropDelayMax = (int)((float)timeSinceLastBombDropDelayMax / difficultySetting);
+                timeSinceLastBombDropDelayMax = (int)(timeSinceLastBombDropDelayMax / difficultyFactor);
             }
             if (gameLevel == 0)
             {

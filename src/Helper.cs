@@ -41,15 +41,15 @@ namespace BombsAway
         {
             if (endColor != startColor)
             {
-                Color blah = Color.Lerp(startColor, endColor, fadeFloat);
+                Color colorVal = Color.Lerp(startColor, endColor, fadeFloat);
 
-                if (blah == startColor)
+                if (colorVal == startColor)
                 {
                     return startColor;
                 }
                 else
                 {
-                    return blah;
+                    return colorVal;
                 }
             }
             else

@@ -247,27 +247,22 @@ namespace BombsAway
             dudBomb1.Draw(spriteBatch);
             dudBomb2.Draw(spriteBatch);
 
-            // DrawPhase1
-            DrawPhase1();
+            DrawHeading();
 
-            // DrawPhase2
-            DrawPhase2();
+            DrawBlackBombs();
 
-            // DrawPhase3
-            DrawPhase3();
+            DrawSmokeBombs();
 
-            // DrawPhase4
-            DrawPhase4();
+            DrawDudBombs();
 
-            // DrawPhase5
-            DrawPhase5();
+            DrawLives();
 
             spriteBatch.End();
 
             base.Draw(gameTime);
         }
 
-        public void DrawPhase1()
+        public void DrawHeading()
         {
             // Draw "Level -X- Summary", or the game over text
             string heading = gameOver ? gameOverText : "Level " + level.ToString() + " Summary";
@@ -276,7 +271,7 @@ namespace BombsAway
                 Color.Black);
         }
 
-        public void DrawPhase2()
+        public void DrawBlackBombs()
         {
             // Blackbombs caught/count -percent- Points
             // draw animated blackbomb cruising along
@@ -301,7 +296,7 @@ namespace BombsAway
             spriteBatch.DrawString(heading2Font, " +" + levelData[level].blackBombsCaught * levelData[level].blackBombsPoints + " pts",
                 new Vector2(550, 200), Color.White);
         }
-        public void DrawPhase3()
+        public void DrawSmokeBombs()
         {
             // Smokebombs caught/count +points pts
             // draw "Smoke Bombs Caught"
@@ -325,7 +320,7 @@ namespace BombsAway
                 new Vector2(550, 250), Color.White);
         }
 
-        public void DrawPhase4()
+        public void DrawDudBombs()
         {
             // Duds caught/count +points pts
             // draw "Dud Bombs Caught"
@@ -352,7 +347,7 @@ namespace BombsAway
         /// <summary>
         /// Lives show a plain count and points, with no percent.
         /// </summary>
-        public void DrawPhase5()
+        public void DrawLives()
         {
             // Lives Left + lifelost/maxlife +maxlife pts
             // draw "Lives Left"

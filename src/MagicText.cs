@@ -44,7 +44,7 @@ namespace BombsAway
 
         SpriteBatch spriteBatch;
         List<Character> characterList = new List<Character>();
-        public SpriteFont font1;
+        public SpriteFont font;
         Vector2 startingPosition = new Vector2(0, 200);
         
         Vector2 _textSize;
@@ -70,7 +70,7 @@ namespace BombsAway
         
 
         /// <summary>
-        /// GetTextCenter reads _textSize, so the size must be measured before the centre. font1
+        /// GetTextCenter reads _textSize, so the size must be measured before the centre. font
         /// must be loaded, which happens in LoadContent, before Text is set.
         /// </summary>
         public string Text
@@ -89,7 +89,7 @@ namespace BombsAway
         public Vector2 GetTextSize(string value)
         {
             Vector2 returnvector = new Vector2();
-            returnvector = font1.MeasureString(value);
+            returnvector = font.MeasureString(value);
             return returnvector;
         }
 
@@ -116,7 +116,7 @@ namespace BombsAway
             {
                 Character character = new Character();
                 character.Letter = value.Substring(i - 1, 1);
-                character.size = font1.MeasureString(character.Letter);
+                character.size = font.MeasureString(character.Letter);
                 character.position = new Vector2(prevPos + (-character.size.X), startingPosition.Y);
                 character.speed = i * 1.5f;
                 character.origSpeed = character.speed;
@@ -148,7 +148,7 @@ namespace BombsAway
         {
             spriteBatch = new SpriteBatch(Game.GraphicsDevice);
 
-            font1 = Game.Content.Load<SpriteFont>(@"Fonts\levelText");
+            font = Game.Content.Load<SpriteFont>(@"Fonts\levelText");
             
             base.LoadContent();
         }
@@ -202,7 +202,7 @@ namespace BombsAway
                 spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                 foreach (Character character in characterList)
                 {
-                    spriteBatch.DrawString(font1,character.Letter,character.position,Color.White);
+                    spriteBatch.DrawString(font,character.Letter,character.position,Color.White);
                 }
 
                 spriteBatch.End();

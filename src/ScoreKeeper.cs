@@ -18,7 +18,7 @@ namespace BombsAway
         SpriteBatch spriteBatch;
         SpriteFont fractionFont;
         SpriteFont textFont;
-        SpriteFont font2;
+        SpriteFont numberFont;
         /// <summary>
         /// countTo is the real score; _score is only the displayed value that counts up toward it.
         /// </summary>
@@ -111,7 +111,7 @@ namespace BombsAway
             spriteBatch = new SpriteBatch(Game.GraphicsDevice);
             fractionFont = Game.Content.Load<SpriteFont>(@"Fonts\scoreFraction");
             textFont = Game.Content.Load<SpriteFont>(@"Fonts\score");
-            font2 = Game.Content.Load<SpriteFont>(@"Fonts\score");
+            numberFont = Game.Content.Load<SpriteFont>(@"Fonts\score");
             life = Game.Content.Load<Texture2D>(@"Sprites\Denis\denis-head");
             bomb = new GameObject(Game.Content.Load<Texture2D>(@"Sprites\Bombs\scoreBomb"));
             detonator = new GameObject(Game.Content.Load<Texture2D>(@"Sprites\Bombs\detonator"));
@@ -213,22 +213,22 @@ namespace BombsAway
             drawPosition.X = 650;
             drawPosition.Y = 25;
             spriteBatch.DrawString(textFont, "High Score", drawPosition, Color.Red);
-            int yoplease;
+            int shownHighScore;
             // During a new high score, the high-score line shows the counting value so it rises
             // together with the current score.
             if (newHighScore == true)
             {
-                yoplease = _score;
+                shownHighScore = _score;
             }
             else
             {
-                yoplease = highScore;
+                shownHighScore = highScore;
             }
             // Right-aligns the number under the "High Score" label.
-            drawPosition.X += (textFont.MeasureString("High Score").X - font2.MeasureString(yoplease.ToString()).X);
+            drawPosition.X += (textFont.MeasureString("High Score").X - numberFont.MeasureString(shownHighScore.ToString()).X);
             drawPosition.Y += textFont.LineSpacing;
 
-            spriteBatch.DrawString(font2, yoplease.ToString(), drawPosition, Color.Red, 0f, Vector2.Zero,
+            spriteBatch.DrawString(numberFont, shownHighScore.ToString(), drawPosition, Color.Red, 0f, Vector2.Zero,
                                    minScoreScale, SpriteEffects.None, 0);
 
 
@@ -237,14 +237,14 @@ namespace BombsAway
             spriteBatch.DrawString(textFont, gamerTag, drawPosition, Color.Red);
 
 
-            spriteBatch.DrawString(font2, _score.ToString(),
+            spriteBatch.DrawString(numberFont, _score.ToString(),
                                    new Vector2(drawPosition.X + 2, drawPosition.Y + textFont.LineSpacing), Color.Red, 0f,
                                    Vector2.Zero, scoreScale, SpriteEffects.None, 0);
             // This position is overwritten right away by adding back the score width, so the bomb
             // icon ends up right of the gamerTag label edge plus 20.
-            drawPosition.X = drawPosition.X + (textFont.MeasureString(gamerTag).X - font2.MeasureString(_score.ToString()).X);
+            drawPosition.X = drawPosition.X + (textFont.MeasureString(gamerTag).X - numberFont.MeasureString(_score.ToString()).X);
 
-            drawPosition.X += font2.MeasureString(_score.ToString()).X;
+            drawPosition.X += numberFont.MeasureString(_score.ToString()).X;
             drawPosition.X += 20;
             drawPosition.Y += 5;
             bomb.position = drawPosition;

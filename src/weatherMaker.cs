@@ -399,9 +399,9 @@ namespace BombsAway
 
         public void DrawRainDrops(SpriteBatch spriteBatch)
         {
-            foreach (GameObject dropoftheriver in rainDrops)
+            foreach (GameObject drop in rainDrops)
             {
-                if (dropoftheriver.alive) spriteBatch.Draw(rainDropTexture, dropoftheriver.position, Color.DarkGray);
+                if (drop.alive) spriteBatch.Draw(rainDropTexture, drop.position, Color.DarkGray);
             }
         }
 
