@@ -150,27 +150,27 @@ namespace BombsAway
             {
                 case TimesofDay.Morning:
                     {
-                        return new Color((byte)155, (byte)155, (byte)155);
+                        return new Color(155, 155, 155);
                     }
 
                 case TimesofDay.Noon:
                     {
-                        return new Color((byte)255, (byte)255, (byte)255);
+                        return new Color(255, 255, 255);
                     }
 
                 case TimesofDay.Evening:
                     {
-                        return new Color((byte)155, (byte)155, (byte)155);
+                        return new Color(155, 155, 155);
                     }
 
                 case TimesofDay.Dusk:
                     {
-                        return new Color((byte)100, (byte)100, (byte)100);
+                        return new Color(100, 100, 100);
                     }
 
                 case TimesofDay.Night:
                     {
-                        return new Color((byte)80, (byte)80, (byte)80);
+                        return new Color(80, 80, 80);
                     }
             }
             // This is reached only for a value outside the enum, and it falls back to the Morning

@@ -210,7 +210,6 @@ namespace BombsAway
                 levelSummary.controllingPlayer = value;
                 scoreKeeper.controllingPlayer = value;
                 padVibrator.controllingPlayer = value;
-                SignedInGamer sg = Gamer.SignedInGamers[_controllingPlayer];
             }
         }
         public PlayerIndex _controllingPlayer = PlayerIndex.One;
@@ -1709,7 +1708,7 @@ namespace BombsAway
                                         //This would be for the unexploded bombs hanging around
                                         foreach (SmokeBombCloud cloud in SmokeBombClouds)
                                         {
-                                            if ((SmokeBomb)bomb == cloud.bomb)
+                                            if (bomb == cloud.bomb)
                                             {
                                                 createNew = false;
                                             }
@@ -1835,7 +1834,7 @@ namespace BombsAway
             {
                 alien.velocity.X = 1;
             }
-            alien.maxVelocity.X = (float)gameLevel * 1.5f;
+            alien.maxVelocity.X = gameLevel * 1.5f;
 
             scoreKeeper.alive = true;
             timeSinceLastBombDrop = 0;
@@ -2204,7 +2203,6 @@ namespace BombsAway
         }
         public void UpdateAirplane()
         {
-            Random rand = new Random();
             if (titleAirPlane.velocity.Y == 0)
             {
                 titleAirPlane.velocity.Y = 1;
@@ -2408,7 +2406,7 @@ namespace BombsAway
             leaderBoards.screenTexture = leaderBoardTexture;
                 Highscore[] selfHighScoreArray, tempScoreArray;
                 selfHighScoreArray = new Highscore[100];
-                leaderBoards.gammer = ((Microsoft.Xna.Framework.GamerServices.Gamer)Gamer.SignedInGamers[controllingPlayer]).Gamertag;
+                leaderBoards.gammer = Gamer.SignedInGamers[controllingPlayer].Gamertag;
                 //get all the scores owned by the player.
                 highScoreCount = highscore.GetHighscores(selfHighScoreArray, controllingPlayer);
                 // Fill our player list.
@@ -2432,7 +2430,6 @@ namespace BombsAway
                 }
                 //Get all scores highscores we have available.
                 tempScoreArray = new Highscore[1000];
-                highScoreCount = 0;
                 highScoreCount = highscore.GetHighscores(tempScoreArray);
                 for (i = 0; i < highScoreCount; i++)
                 {
@@ -2644,7 +2641,7 @@ namespace BombsAway
                 try
                 {
                 gamer = Gamer.SignedInGamers[controllingPlayer];
-                scoreKeeper.gamerTag = ((Microsoft.Xna.Framework.GamerServices.Gamer)gamer).Gamertag;
+                scoreKeeper.gamerTag = gamer.Gamertag;
                 showTitlePage = false;
 
                 showDifficulty = true;
@@ -2965,13 +2962,11 @@ namespace BombsAway
                 if ((rand.Next(0, 100) <= 70))
                 {
                     
-                    nextBomb = new BlackBomb();
                     nextBomb = blackBomb.GetCopy();
                 }
                 else
                 {
                    
-                    nextBomb = new SmokeBomb();
                     nextBomb = smokeBomb.GetCopy();
                     nextBomb.sprite = smokeBombTexture;
                 }
@@ -2996,7 +2991,7 @@ namespace BombsAway
         {
             Vector2 bombSize;
             Vector2 explosionSize;
-            Explosion explosion = new Explosion();
+            Explosion explosion;
 
             bombSize = new Vector2(34f, 66f);
             explosionSize = new Vector2(64f, 64f);
@@ -3032,7 +3027,7 @@ namespace BombsAway
                             explosion.autoIncrementScaleMax = 0.5f;
                             explosion.position.Y = bomb.position.Y;
                             explosion.position.X = bomb.position.X;
-                            explosion.rotation = (float)rand.Next(0, 45) * .1f;
+                            explosion.rotation = rand.Next(0, 45) * .1f;
                             explosion.Animate = false;
                             explosion.loopAnimiation = false;
                             explosion.drawColor = Color.Red;

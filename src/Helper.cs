@@ -19,10 +19,7 @@ namespace BombsAway
         /// </summary>
         public static float RandomFloat(float min, float max)
         {
-            double range = max - min;
-            double sample = r.NextDouble();
-            double scaled = (sample * range) + min;
-            return (float)scaled;
+            return (float)((r.NextDouble() * (max - min)) + min);
         }
 
         public Color GetRandomColor()

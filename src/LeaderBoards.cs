@@ -221,12 +221,9 @@ namespace BombsAway
             Column col1 = new Column();
             Column col2 = new Column();
 
-            row = new Row();
             // The row height follows the regular font. This needs LoadContent to have run first,
             // or regularFont is still null.
             row.Height = regularFont.LineSpacing;
-            col1 = new Column();
-			col2 = new Column();
 			col1.Width = 250;		// Width of the col line we are adding
             col1.Justification = Column.Justifications.Left;
 			col1.Text = new Item(hs.Ranking + ".  " + hs.Gamer, Color.White, regularFont);
@@ -412,7 +409,6 @@ namespace BombsAway
 
         private void DrawHighScoreDetails(GameTime gameTime, Highscore hs)
         {
-            Vector2 p = new Vector2();
         }
     }
 }

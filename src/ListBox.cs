@@ -235,14 +235,14 @@ namespace BombsAway
                         {
                             // Clamped to the last row; from -1 the first press selects row 0. The
                             // event fires even when the index stays the same.
-                            this.selectedIndex = (int)MathHelper.Clamp((float)this.selectedIndex + 1, 0f, (float)(_rows.Count - 1));
+                            this.selectedIndex = (int)MathHelper.Clamp(this.selectedIndex + 1, 0f, _rows.Count - 1);
                             if (SelectedIndexChanged != null)
                                 SelectedIndexChanged(this, new EventArgs());
                             this.EnsureItemVisible(_rows[this.selectedIndex]);
                         }
                         else if (gamePadState.DPad.Up == ButtonState.Pressed)
                         {
-                            this.selectedIndex = (int)MathHelper.Clamp((float)this.selectedIndex - 1, 0f, (float)(_rows.Count - 1));
+                            this.selectedIndex = (int)MathHelper.Clamp(this.selectedIndex - 1, 0f, _rows.Count - 1);
                             if (SelectedIndexChanged != null)
                                 SelectedIndexChanged(this, new EventArgs());
                             this.EnsureItemVisible(_rows[this.selectedIndex]);
@@ -337,8 +337,7 @@ namespace BombsAway
 
         private float GetItemLocation(Row r)
         {
-            float catchVal = 0;
-            catchVal = startPoint;
+            float catchVal = startPoint;
             // Adds the heights of the rows above r, as the draw loop places them.
             for (int i = _rows.IndexOf(r) - 1;  0 <= i; i--)
             {

@@ -88,9 +88,7 @@ namespace BombsAway
 
         public Vector2 GetTextSize(string value)
         {
-            Vector2 returnvector = new Vector2();
-            returnvector = font.MeasureString(value);
-            return returnvector;
+            return font.MeasureString(value);
         }
 
         public Vector2 GetTextCenter(string value)

@@ -72,7 +72,7 @@ namespace BombsAway
             // Fill width is Width × Value/100, capped so it never exceeds the inner space. For
             // example, Width 200, border 2 and value 50 give 100 px, with a cap of 192. A positive
             // value shows at least 1 px, since no narrower texture can be made.
-            float width = MathHelper.Clamp((float)(Width * (_value * (double)0.01)), 1, Width - (borderSize*4));
+            float width = MathHelper.Clamp((float)(Width * (_value * 0.01)), 1, Width - (borderSize*4));
             // Zero width would make an empty texture, so no bar is built at 0 or below, and Draw
             // skips it too. A new bar releases the one before.
             if(_value > 0)

@@ -119,7 +119,7 @@ namespace BombsAway
                         // While flickering, a light toggles between hidden and a dim colour. For
                         // example, with a 190 ms delay and 4 flips, the light settles after about
                         // 760 ms.
-                        l.color = new Color((byte)51, (byte)53, (byte)46);
+                        l.color = new Color(51, 53, 46);
                     }
 
                     // After the last flip the light is forced lit, whatever the toggle state.
@@ -127,7 +127,7 @@ namespace BombsAway
                     {
                         l.isFlickering = false;
                         l.isLit = true;
-                        l.color = new Color((byte)251, (byte)253, (byte)146);
+                        l.color = new Color(251, 253, 146);
                     }
 
                 }

@@ -442,7 +442,7 @@ namespace BombsAway.IxvaTro
                 #endregion
                 #region HURICANE
                 // Mid grey, about half of each channel.
-                _huricane.sky.color = new Color((byte)127, (byte)127, (byte)127);
+                _huricane.sky.color = new Color(127, 127, 127);
                 _huricane.raindrops = 800;
                 _huricane.fog.color = Color.White;
                 _huricane.wind.minVelocity = new Vector2(0.9f, 0.5f);
