@@ -553,7 +553,7 @@ namespace BombsAway
             // Music: the title track, then the level track for levels 1 to 10.
             titlePageMusic = Content.Load<Song>(@"Music\TitlePage");
             levelOneMusic = Content.Load<Song>(@"Music\Level");
-            Music = new Song[11];
+            Music = new Song[gameLevels + 1];
             Music[0] = titlePageMusic;
             for (int i = 1; i < Music.Length; i++)
             {
@@ -578,7 +578,7 @@ namespace BombsAway
             levelSummary.soundBank = otherSoundBank;
 
             // The text shown before each level.
-            levelTextMessage = new string[11];
+            levelTextMessage = new string[gameLevels + 1];
             for (int i = 1; i < levelTextMessage.Length; i++)
             {
                 levelTextMessage[i] = "Level " + i.ToString();
@@ -1363,7 +1363,7 @@ namespace BombsAway
                     {
                         if (!levelTransitioner.Alive)
                         {
-                            levelTransitioner.Reset2();
+                            levelTransitioner.Rewind();
                            levelTransitioner.Alive = true;
                             SetUpLevel();
                             Console.WriteLine("Phase 2 Hit!!");
@@ -1508,7 +1508,7 @@ namespace BombsAway
                                             ButtonState.Released)
                                         { 
                                             //Move to next level and remove all bombs
-                                            if (gameLevel < 10)
+                                            if (gameLevel < gameLevels)
                                             {
                                                 ReclaimBombs();
                                                 StartNextLevel(++gameLevel, true,false);
@@ -1784,7 +1784,7 @@ namespace BombsAway
                 }
 
                 // Force the text to be displayed
-                levelTransitioner.Reset2();
+                levelTransitioner.Rewind();
                 levelSummary.ShowSummary(Level - 1);
                 if (Level == 11)
                 {

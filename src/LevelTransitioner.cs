@@ -52,7 +52,7 @@ namespace BombsAway
         public void ShowFadingText()
         {
             currentFadingType = FadingTypes.FadeIn;
-            Reset2();
+            Rewind();
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace BombsAway
         /// Rewinds the text to be shown to its start, keeping LevelText, and holds the game until
         /// it has been shown.
         /// </summary>
-        public void Reset2()
+        public void Rewind()
         {
             transitionComplete = false;
             currentAlphaValue = 0;

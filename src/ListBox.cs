@@ -175,7 +175,7 @@ namespace BombsAway
 
         }
 
-        #region monogame
+        #region game component
         /// <summary>
         /// Allows the game component to perform any initialization it needs to before starting
         /// to run.  This is where it can query for any required services and load content.

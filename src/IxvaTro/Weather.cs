@@ -38,7 +38,7 @@ namespace BombsAway.IxvaTro
         private bool skyTransition;
         private bool isRaining = false;
         /// <summary>
-        /// Declared but not read by any shown method.
+        /// Declared but never read.
         /// </summary>
         private int lightningDelay = 9000;
 
