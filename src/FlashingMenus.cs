@@ -115,8 +115,7 @@ namespace BombsAway
                 //change the selected option's color
                 if (flashSelectedOption)
                 {
-                    Helper helper = new Helper();
-                    currentSelectedColor = helper.GetRandomColor();
+                    currentSelectedColor = new Helper().GetRandomColor();
                 }
                 else
                 {
