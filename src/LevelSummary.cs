@@ -248,13 +248,9 @@ namespace BombsAway
             dudBomb2.Draw(spriteBatch);
 
             DrawHeading();
-
             DrawBlackBombs();
-
             DrawSmokeBombs();
-
             DrawDudBombs();
-
             DrawLives();
 
             spriteBatch.End();
